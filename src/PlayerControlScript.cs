@@ -183,6 +183,8 @@ public class PlayerControlScript : TouchHandler {
 			Vector3 bulletTransform2 = new Vector3(hunter.transform.position.x,hunter.transform.position.y, -20);
 			HunterMissileMovementScript bullet = ObjectPool.Spawn<HunterMissileMovementScript> (HunterPrefab,bulletTransform2,  transform.rotation);
 			bullet.gameObject.rigidbody.AddForce ((direction) * 100, ForceMode.Impulse);
+			tempHunter = bullet.gameObject;
+			Invoke("ActivateHunter", HUNTER_START_DELAY);
 
 			SmokeAnimator.gameObject.SetActive(true);
 			SmokeAnimator.PlayFrom(0);
@@ -194,6 +196,9 @@ public class PlayerControlScript : TouchHandler {
 		}
 		else if (maxBullets > counterBullet) {
 			counterBullet++;
+			if (counterBullet == maxBullets) {
+				InvokeRepeating("checkLevelFail", LVLFAIL_DELAY, LVLFAIL_DELAY);
+			}
 
 			Bullet newWaterShoot = ObjectPool.Spawn<Bullet> (BulletPrefab, bulletTransform, transform.rotation);
 			newWaterShoot.resetBullet();
@@ -289,8 +294,8 @@ public class PlayerControlScript : TouchHandler {
 	/// </summary>
 	public Bullet fireForCluser(Vector3 contactVect, float pRotation, Bullet ignoreBullet, GameObject baseBullet){
 
-		float angleX = Mathf.Cos(pRotation);
-		float angleY = Mathf.Sin(pRotation);
+		float angleX = Mathf.Cos(pRotation * Mathf.Deg2Rad);
+		float angleY = Mathf.Sin(pRotation * Mathf.Deg2Rad);
 
 		Bullet newWaterShoot = ObjectPool.Spawn<Bullet> (BulletPrefab);
 		newWaterShoot.ignoreCollision ();
