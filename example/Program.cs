@@ -28,7 +28,7 @@ public static class GameHost
 		});
 	}
 
-	static GameObject Make(string name, string tag, Transform parent, float x, float y)
+	public static GameObject Make(string name, string tag, Transform parent, float x, float y)
 	{
 		GameObject g = new GameObject(name) { tag = tag };
 		g.transform.parent = parent;
@@ -36,14 +36,14 @@ public static class GameHost
 		return g;
 	}
 
-	static T Add<T>(GameObject g, params (string field, object value)[] fields) where T : Component, new()
+	public static T Add<T>(GameObject g, params (string field, object value)[] fields) where T : Component, new()
 	{
 		T c = g.AddComponent<T>();
 		foreach (var f in fields) Engine.Set(c, f.field, f.value);
 		return c;
 	}
 
-	static Collider Box(GameObject g, float width, float height, bool trigger = false) =>
+	public static Collider Box(GameObject g, float width, float height, bool trigger = false) =>
 		Add<Collider>(g, ("size", new Vector3(width, height, 1)), ("isTrigger", trigger));
 
 	/// <summary>A blank clip of 6 frames at 10 fps, with the given events on frames 2 and 5.</summary>
@@ -73,7 +73,7 @@ public static class GameHost
 		shell.AddComponent<Renderer>();
 		shell.AddComponent<tk2dSprite>();
 		shell.SetActive(false);
-		return Add<Bullet>(shell, ("isHitBased", true));
+		return Add<Bullet>(shell, ("isHitBased", true), ("BulletType", Constant.CurrentBulletType));
 	}
 
 	/// <summary>
