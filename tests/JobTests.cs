@@ -181,6 +181,8 @@ public class JobTests
 		Level();
 		GameHost.Touch(100, 400);
 		Assert.Equal(shells, Shells().Length);
+		Assert.All(Shells(), b => Assert.Equal(600f, b.rigidbody.velocity.magnitude, 1));
+		Assert.Equal(shells, Shells().Select(b => (int)Heading(b.rigidbody.velocity)).Distinct().Count());
 		Assert.Equal(2, Constant.totalBullets);
 	}
 
@@ -402,6 +404,7 @@ public class JobTests
 		Engine.Run(15f);
 		Assert.Equal(Constant.Scenes.LevelComplete, Constant.Current_Scene);
 		Assert.All(missiles, m => Assert.False(m.activeSelf));
+		Assert.Null(GameObject.Find("MissileBlast"));
 	}
 
 	[Fact]
@@ -500,13 +503,18 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J20_BackClosesTheCoinPanelAndReturnsToTheStore()
+	public void J20_TheCoinPanelsBackClosesItAndReturnsToTheStore()
 	{
 		Build<GameState>("GameState");
-		Build<InAppScreenHandler>("InAppPanel");
+		InAppScreenHandler panel = Build<InAppScreenHandler>("InAppPanel");
+		Assert.Equal(Constant.Scenes.BuyCoin, Constant.Current_Scene);
+		panel.BackButtonPressed();
+		Assert.False(panel.gameObject.activeSelf);
+		Assert.Equal(Constant.Scenes.Store, Constant.Current_Scene);
+		panel.gameObject.SetActive(true);
 		Assert.Equal(Constant.Scenes.BuyCoin, Constant.Current_Scene);
 		Back();
-		Assert.Null(GameObject.Find("InAppPanel"));
+		Assert.False(panel.gameObject.activeSelf);
 		Assert.Equal(Constant.Scenes.Store, Constant.Current_Scene);
 	}
 
@@ -564,10 +572,9 @@ public class JobTests
 	[Fact]
 	public void J23_TheFpsLabelCountsTheFramesOfTheLastSecond()
 	{
-		FPSScript counter = Build<FPSScript>("FPS");
-		Engine.Run(2.1f);
-		Assert.InRange(counter.lastFPS, 60, 62);
-		Assert.Contains("FPS : " + counter.lastFPS, Engine.Labels);
+		Build<FPSScript>("FPS");
+		for (int frame = 0; frame < 6; frame++) Engine.Frame(0.25f);
+		Assert.Contains("FPS : 6", Engine.Labels);
 	}
 
 	[Fact]
