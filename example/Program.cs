@@ -54,7 +54,7 @@ public static class GameHost
 		return Add<tk2dSpriteAnimator>(g, ("clip", clip));
 	}
 
-	public static GameObject Tank(string name, float x, float y)
+	static GameObject Tank(string name, float x, float y)
 	{
 		GameObject tank = Make(name, "enemy", null, x, y);
 		Box(tank, 60, 60, true);
@@ -65,7 +65,8 @@ public static class GameHost
 		return tank;
 	}
 
-	public static Bullet Shell(string name)
+	// The shell prefab is of the weapon chosen, as the level's prefab would be.
+	static Bullet Shell(string name)
 	{
 		GameObject shell = Make(name, "Bullet", null, 0, 0);
 		Box(shell, 10, 10);

@@ -252,7 +252,6 @@ namespace UnityEngine
 		public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
 		public override bool Equals(object o) => o is Vector3 v && v == this;
 		public override int GetHashCode() => (x, y, z).GetHashCode();
-		public override string ToString() => $"({x:0.0}, {y:0.0}, {z:0.0})";
 	}
 
 	// Turns about z only; z is in degrees.
@@ -442,9 +441,12 @@ namespace UnityEngine
 
 		static bool Live(Collider c) => !c.Dead && c.enabled && c.gameObject.activeInHierarchy;
 
-		// Bodies move by their velocity, then each pair with a body on one side gets its messages.
+		// Bodies move by their velocity, then each pair with a body on one side gets its messages. A
+		// collider that leaves play loses its contacts and ignored pairs.
 		internal static void Step(float dt)
 		{
+			touching.RemoveWhere(p => !Live(p.Item1) || !Live(p.Item2));
+			ignored.RemoveWhere(p => !Live(p.Item1) || !Live(p.Item2));
 			foreach (Rigidbody body in Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.comps.OfType<Rigidbody>()).ToList())
 				body.transform.position += body.velocity * dt;
 			List<Collider> all = Colliders();
@@ -619,7 +621,7 @@ namespace UnityEngine
 			foreach (Invocation i in invokes.ToList())
 			{
 				if (!invokes.Contains(i) || time < i.at) continue;
-				if (i.rate > 0) i.at += i.rate; else invokes.Remove(i);
+				if (i.rate > 0 && !i.owner.Dead) i.at += i.rate; else invokes.Remove(i);
 				if (!i.owner.Dead) Send(i.owner, i.method);
 			}
 			Resume(0);
