@@ -142,17 +142,17 @@ public class JobTests
 	public void J7_TurretTurnsToTheFingerButNotOnButtonsOrWhilePaused()
 	{
 		Transform turret = Level().transform;
-		Engine.Pointer(new Vector3(100, 400), true);
+		Engine.Pointer(new Vector3(100, 400, 0), true);
 		Engine.Frame();
 		Assert.Equal(90f, turret.eulerAngles.z, 2);
-		Engine.Pointer(new Vector3(300, 240), true);
+		Engine.Pointer(new Vector3(300, 240, 0), true);
 		Engine.Frame();
 		Assert.Equal(0f, turret.eulerAngles.z, 2);
-		Engine.Pointer(new Vector3(760, 40), true);
+		Engine.Pointer(new Vector3(760, 40, 0), true);
 		Engine.Frame();
 		Assert.Equal(0f, turret.eulerAngles.z, 2);
 		Constant.isGamePaused = true;
-		Engine.Pointer(new Vector3(100, 400), true);
+		Engine.Pointer(new Vector3(100, 400, 0), true);
 		Engine.Frame();
 		Assert.Equal(0f, turret.eulerAngles.z, 2);
 	}
