@@ -142,8 +142,9 @@ public static class GameHost
 		{
 			Engine.Frame();
 			string text = string.Join("  ", Engine.Labels);
-			if (text != hudText && text != "") Console.WriteLine("HUD: " + text);
-			if (text != "") hudText = text;
+			if (text == "" || text == hudText) continue;
+			Console.WriteLine("HUD: " + text);
+			hudText = text;
 		}
 	}
 
