@@ -50,16 +50,19 @@ public class AirstrikeMissileScript : MonoBehaviour
 
 		// Inital Sequence
 		StopAllCoroutines();
-		// Pooled missiles are reused, so the old followShot is stopped and the scale is reset
-		// before each flight.
+		// Pooled missiles are reused, so the old followShot is stopped and the scale, speed, angle
+		// and blast are reset before each flight.
 		transform.localScale = Vector3.one;
+		speed = 0.0001f;
+		lastAngle = 0f;
+		isBlastPlayed = false;
 		StartCoroutine(followShot());
     }
 
     // Update is called once per frame
     void Update()
     {
-        if (isLaunched)
+        if (isLaunched && TargetEnemy != null)
         {
             currentDistance = Vector3.Distance(gameObject.transform.position, TargetEnemy.transform.position);
             // Scale is the remaining distance over the starting distance: 250 left of 1000 gives
@@ -98,6 +101,10 @@ public class AirstrikeMissileScript : MonoBehaviour
                 yield break;
             }
 			yield return new WaitForEndOfFrame();
+			if(TargetEnemy == null)
+			{
+				continue;
+			}
 			// Speed grows 8 per second, capped at 20 units moved per frame along local x. It
 			// reaches the cap after about 2.5 s.
 			speed = speed + SPEED_STEP * Time.deltaTime;
@@ -128,6 +135,8 @@ public class AirstrikeMissileScript : MonoBehaviour
             // The blast is detached before hiding the missile, so the blast keeps playing.
             BlastAnim.gameObject.transform.parent = null;
 			gameObject.SetActive(false);
+			// Only dummies blast; their target is the empty object AirstrikeScript made for them.
+			Destroy(TargetEnemy);
 		}
 		if(frame.eventInfo.Equals("AnimationEnded"))
         {

@@ -26,8 +26,10 @@ public class TapJoyScript : MonoBehaviour {
 		TapjoyPlugin.connectCallFailed += HandleTapjoyConnectFail;
 	}
 	
-	void onDisable()
+	void OnDestroy()
 	{
+		TapjoyPlugin.connectCallSucceeded -= HandleTapjoyConnectSuccess;
+		TapjoyPlugin.connectCallFailed -= HandleTapjoyConnectFail;
 	}
 	
 	public void HandleTapjoyConnectSuccess ()

@@ -45,13 +45,15 @@ namespace UnityEngine
 		public string tag = "Untagged";
 		internal bool active = true, kept;
 		internal readonly List<Component> comps = new List<Component>();
-		public Transform transform { get; }
+		readonly Transform own;
+		// Like Unity's, a destroyed object's transform can't be reached.
+		public Transform transform => destroyed ? throw new InvalidOperationException(name + " has been destroyed") : own;
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name)
 		{
 			this.name = name;
-			transform = AddComponent<Transform>();
+			own = AddComponent<Transform>();
 			Engine.objects.Add(this);
 		}
 
@@ -566,9 +568,9 @@ namespace UnityEngine
 			foreach (Transform child in g?.transform.children.ToList() ?? new List<Transform>()) Remove(child.gameObject);
 			foreach (MonoBehaviour b in g?.comps.OfType<MonoBehaviour>() ?? new[] { o as MonoBehaviour })
 				if (b != null && b.awoken) Send(b, "OnDestroy");
-			o.destroyed = true;
 			if (g is null) ((Component)o).gameObject.comps.Remove((Component)o);
 			else { objects.Remove(g); g.transform.SetParent(null); }
+			o.destroyed = true;
 		}
 
 		/// <summary>Builds a scene as a load does: Awake and OnEnable run once every field is set.</summary>

@@ -51,6 +51,7 @@ public class JobTests
 	static int Logged(string text) => Engine.Log.Count(line => line.Contains(text));
 	static Bullet[] Shells() => GameObject.FindGameObjectsWithTag("Bullet").Select(g => g.GetComponent<Bullet>()).ToArray();
 	static GameObject Tank(int n) => GameObject.Find("Tank" + n);
+	static GameObject[] Named(string name) => GameObject.FindGameObjectsWithTag("Untagged").Where(g => g.name == name).ToArray();
 	static float Heading(Vector3 v) => (Mathf.Atan2(v.y, v.x) * Mathf.Rad2Deg + 360) % 360;
 
 	static void Back()
@@ -396,7 +397,7 @@ public class JobTests
 		});
 		Engine.Frame();
 		strike.launchStrike();
-		GameObject[] missiles = GameObject.FindGameObjectsWithTag("Untagged").Where(g => g.name == "Missile").ToArray();
+		GameObject[] missiles = Named("Missile");
 		Assert.InRange(missiles.Count(m => !m.collider.enabled), 4, 7);
 		Assert.Equal(2, missiles.Count(m => m.collider.enabled));
 		Engine.Run(1f);
@@ -405,6 +406,15 @@ public class JobTests
 		Assert.Equal(Constant.Scenes.LevelComplete, Constant.Current_Scene);
 		Assert.All(missiles, m => Assert.False(m.activeSelf));
 		Assert.Null(GameObject.Find("MissileBlast"));
+		// A second strike reuses the recycled missiles, which start slow again.
+		strike.launchStrike();
+		Engine.Frame();
+		missiles = Named("Missile");
+		Assert.All(missiles, m => Assert.InRange(Math.Min(Math.Abs(m.transform.position.x), Math.Abs(m.transform.position.x - 700)), 0f, 1f));
+		// Missiles whose targets are destroyed hide themselves.
+		foreach (GameObject target in Named("New Game Object")) UnityEngine.Object.Destroy(target);
+		Engine.Run(0.1f);
+		Assert.All(missiles, m => Assert.False(m.activeSelf));
 	}
 
 	[Fact]
