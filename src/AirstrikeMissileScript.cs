@@ -114,11 +114,11 @@ public class AirstrikeMissileScript : MonoBehaviour
             float pAngle = UtilMethods.getAngle(TargetEnemy.transform.position, transform.position);
             // getAngle is converted from radians to degrees, and turning is limited to 180 degrees
             // per second.
-            float angle = Mathf.MoveTowardsAngle(lastAngle, (180 / Mathf.PI) * pAngle, tolerance * Time.deltaTime);
+            float angle = Mathf.MoveTowardsAngle(lastAngle, Mathf.Rad2Deg * pAngle, tolerance * Time.deltaTime);
             transform.localRotation = Quaternion.Euler(0, 0, angle);
             lastAngle = angle;
 
-			yield return Constant._sync(this);
+			yield return null;
 		}
 	}
 	

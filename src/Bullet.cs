@@ -184,7 +184,7 @@ public class Bullet : MonoBehaviour
     {
         Vector3 velocity = gameObject.rigidbody.velocity;
         // Atan2 gives −180 to 180 degrees, so the sprite faces the direction of travel.
-        float angle = Mathf.Atan2(velocity.y, velocity.x) * 180 / Mathf.PI;
+        float angle = Mathf.Atan2(velocity.y, velocity.x) * Mathf.Rad2Deg;
         transform.localRotation = Quaternion.Euler(0, 0, angle);
     }
 

@@ -99,10 +99,4 @@ public class Constant
 	{
 		return LEVEL_BULLETS[CURRENT_EPISODE - 1][CURRENT_LEVEL - 1];
 	}
-
-	/// <summary>Yielded by a coroutine to wait for the next frame.</summary>
-	public static object _sync(MonoBehaviour behaviour)
-	{
-		return null;
-	}
 }

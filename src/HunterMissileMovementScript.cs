@@ -26,7 +26,7 @@ public class HunterMissileMovementScript : MonoBehaviour
 			return;
 		}
 
-		float pAngle = (180 / Mathf.PI) * UtilMethods.getAngle(target.transform.position, transform.position);
+		float pAngle = Mathf.Rad2Deg * UtilMethods.getAngle(target.transform.position, transform.position);
 		float angle = Mathf.MoveTowardsAngle(transform.eulerAngles.z, pAngle, tolerance * Time.deltaTime);
 		transform.localRotation = Quaternion.Euler(0, 0, angle);
 		rigidbody.velocity = new Vector3(Mathf.Cos(angle * Mathf.Deg2Rad), Mathf.Sin(angle * Mathf.Deg2Rad), 0) * rigidbody.velocity.magnitude;
