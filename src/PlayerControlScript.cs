@@ -26,7 +26,7 @@ public class PlayerControlScript : TouchHandler {
 	private GameplayScript GPScript;
 	private float AngleOffset;
 	private int totalScore = 0;
-	private GameObject touchedGameObjects;
+	private GameObject touchedGameObject;
 	private HUDScript mHud;
 	public float pAngleChangeCluster;
 	public float pAngleChangeTwinLaser;
@@ -121,8 +121,8 @@ public class PlayerControlScript : TouchHandler {
 				}
 						// Touches on objects tagged Button are left to the button, so tapping the
 						// HUD doesn't turn or fire the turret.
-						touchedGameObjects = GetTouchedGameObj (tapPosition);
-						if (touchedGameObjects != null && UtilMethods.checkTag (touchedGameObjects, "Button")) {
+						touchedGameObject = GetTouchedGameObj (tapPosition);
+						if (touchedGameObject != null && UtilMethods.checkTag (touchedGameObject, "Button")) {
 								return;
 						}
 
@@ -136,8 +136,8 @@ public class PlayerControlScript : TouchHandler {
 						if (Constant.isGamePaused) {
 								return;
 						}
-						touchedGameObjects = GetTouchedGameObj (tapPosition);
-						if (touchedGameObjects != null && UtilMethods.checkTag (touchedGameObjects, "Button")) {
+						touchedGameObject = GetTouchedGameObj (tapPosition);
+						if (touchedGameObject != null && UtilMethods.checkTag (touchedGameObject, "Button")) {
 								return;
 						}
 						setTopRotation ();
@@ -150,8 +150,8 @@ public class PlayerControlScript : TouchHandler {
 		if (Constant.isGamePaused) {
 			return;
 		}
-				touchedGameObjects = GetTouchedGameObj (tapPosition);
-						if (touchedGameObjects != null && UtilMethods.checkTag (touchedGameObjects, "Button")) {
+				touchedGameObject = GetTouchedGameObj (tapPosition);
+						if (touchedGameObject != null && UtilMethods.checkTag (touchedGameObject, "Button")) {
 								return;
 						}
 						FireBullet ();
@@ -164,24 +164,24 @@ public class PlayerControlScript : TouchHandler {
 	private void setTopRotation() {
 		// The angle is turned into degrees and then offset. For example, 90 degrees with the
 		// parent at z 30 gives a local z of 60.
-		float angle = UtilMethods.getAngle (Camera.main.ScreenToWorldPoint (Input.mousePosition), base.transform.position);
+		float angle = UtilMethods.getAngle (Camera.main.ScreenToWorldPoint (Input.mousePosition), transform.position);
 		float afterAngle = Mathf.Rad2Deg * angle;
-		base.transform.localRotation = Quaternion.Euler(0, 0, (afterAngle + AngleOffset));
+		transform.localRotation = Quaternion.Euler(0, 0, (afterAngle + AngleOffset));
 		setSubGunRotation ();
 	}
 	private void FireBullet() {
 
 		// The first child marks the muzzle. The direction from the turret centre to it is the
 		// barrel's facing, flattened to the xy plane.
-		Vector3 bulletTransform = base.gameObject.transform.GetChild (0).position;
-		Vector3 directionOfWaterShoot = (bulletTransform - transform.position).normalized;
-		Vector3 direction = new Vector3 (directionOfWaterShoot.x, directionOfWaterShoot.y, 0);
+		Vector3 muzzlePosition = transform.GetChild (0).position;
+		Vector3 shotDirection = (muzzlePosition - transform.position).normalized;
+		Vector3 direction = new Vector3 (shotDirection.x, shotDirection.y, 0);
 
 		// This path doesn't touch counterBullet, so hunter shots use no shells.
 		if(Constant.CurrentBulletType == Constant.BulletType.HUNTER)
 		{
-			Vector3 bulletTransform2 = new Vector3(hunter.transform.position.x,hunter.transform.position.y, -20);
-			HunterMissileMovementScript bullet = ObjectPool.Spawn<HunterMissileMovementScript> (HunterPrefab,bulletTransform2,  transform.rotation);
+			Vector3 hunterPosition = new Vector3(hunter.transform.position.x,hunter.transform.position.y, -20);
+			HunterMissileMovementScript bullet = ObjectPool.Spawn<HunterMissileMovementScript> (HunterPrefab,hunterPosition,  transform.rotation);
 			bullet.gameObject.rigidbody.AddForce ((direction) * 100, ForceMode.Impulse);
 			tempHunter = bullet.gameObject;
 			Invoke("ActivateHunter", HUNTER_START_DELAY);
@@ -200,9 +200,9 @@ public class PlayerControlScript : TouchHandler {
 				InvokeRepeating("checkLevelFail", LVLFAIL_DELAY, LVLFAIL_DELAY);
 			}
 
-			Bullet newWaterShoot = ObjectPool.Spawn<Bullet> (BulletPrefab, bulletTransform, transform.rotation);
-			newWaterShoot.resetBullet();
-			newWaterShoot.gameObject.rigidbody.AddForce ((direction) * bulletSpeed, ForceMode.Impulse);
+			Bullet newBullet = ObjectPool.Spawn<Bullet> (BulletPrefab, muzzlePosition, transform.rotation);
+			newBullet.resetBullet();
+			newBullet.gameObject.rigidbody.AddForce ((direction) * bulletSpeed, ForceMode.Impulse);
 			SmokeAnimator.gameObject.SetActive(true);
 			SmokeAnimator.PlayFrom(0);
 			fireSubGun(top1);
@@ -234,12 +234,12 @@ public class PlayerControlScript : TouchHandler {
 
 			StartCoroutine(EnableHunter(2f));
 
-			Vector3 bulletTransform = base.gameObject.transform.GetChild (0).position;
-			Vector3 directionOfWaterShoot = (bulletTransform - transform.position).normalized;
-			Vector3 direction = new Vector3 (directionOfWaterShoot.x, directionOfWaterShoot.y, 0);
+			Vector3 muzzlePosition = transform.GetChild (0).position;
+			Vector3 shotDirection = (muzzlePosition - transform.position).normalized;
+			Vector3 direction = new Vector3 (shotDirection.x, shotDirection.y, 0);
 
-			Vector3 bulletTransform2 = new Vector3(hunter.transform.position.x,hunter.transform.position.y, -20);
-			HunterMissileMovementScript bullet = ObjectPool.Spawn<HunterMissileMovementScript> (HunterPrefab, bulletTransform2, transform.rotation);
+			Vector3 hunterPosition = new Vector3(hunter.transform.position.x,hunter.transform.position.y, -20);
+			HunterMissileMovementScript bullet = ObjectPool.Spawn<HunterMissileMovementScript> (HunterPrefab, hunterPosition, transform.rotation);
 
 			bullet.gameObject.rigidbody.AddForce ((direction) * 25, ForceMode.Impulse);
 
@@ -294,29 +294,29 @@ public class PlayerControlScript : TouchHandler {
 	/// </summary>
 	public Bullet fireForCluser(Vector3 contactVect, float pRotation, Bullet ignoreBullet, GameObject baseBullet){
 
-		float angleX = Mathf.Cos(pRotation * Mathf.Deg2Rad);
-		float angleY = Mathf.Sin(pRotation * Mathf.Deg2Rad);
+		float directionX = Mathf.Cos(pRotation * Mathf.Deg2Rad);
+		float directionY = Mathf.Sin(pRotation * Mathf.Deg2Rad);
 
-		Bullet newWaterShoot = ObjectPool.Spawn<Bullet> (BulletPrefab);
-		newWaterShoot.ignoreCollision ();
+		Bullet newBullet = ObjectPool.Spawn<Bullet> (BulletPrefab);
+		newBullet.ignoreCollision ();
 		if (baseBullet != null) {
 			print ("ignoring base bullet");
-			Physics.IgnoreCollision(baseBullet.collider, newWaterShoot.collider);
+			Physics.IgnoreCollision(baseBullet.collider, newBullet.collider);
 		}
 
 		if (ignoreBullet != null) {
-			Physics.IgnoreCollision(ignoreBullet.collider, newWaterShoot.collider);		
+			Physics.IgnoreCollision(ignoreBullet.collider, newBullet.collider);		
 
 		}
-		Vector3 ContactPressure = new Vector3 (contactVect.x + angleX*10,  contactVect.y + angleY *10, -1);
-		newWaterShoot.BulletType = Constant.BulletType.MORTAR;
-		newWaterShoot.resetBullet ();
-		newWaterShoot.transform.localRotation = Quaternion.Euler(0,0,pRotation);
-		newWaterShoot.transform.localPosition = ContactPressure;
+		Vector3 spawnPosition = new Vector3 (contactVect.x + directionX*10,  contactVect.y + directionY *10, -1);
+		newBullet.BulletType = Constant.BulletType.MORTAR;
+		newBullet.resetBullet ();
+		newBullet.transform.localRotation = Quaternion.Euler(0,0,pRotation);
+		newBullet.transform.localPosition = spawnPosition;
 		
-		newWaterShoot.gameObject.rigidbody.AddForce (new Vector3 (angleX, angleY, 0) * bulletSpeed, ForceMode.Impulse);
+		newBullet.gameObject.rigidbody.AddForce (new Vector3 (directionX, directionY, 0) * bulletSpeed, ForceMode.Impulse);
 
-		return newWaterShoot;
+		return newBullet;
 
 	}
 
@@ -333,9 +333,9 @@ public class PlayerControlScript : TouchHandler {
 	public void ignoreCollision(GameObject[] bullets){
 	
 		foreach (GameObject thisBullet in bullets) {
-			foreach (GameObject otherCollsion in bullets) {
-				if(thisBullet.collider != otherCollsion.collider){
-					Physics.IgnoreCollision(otherCollsion.collider, thisBullet.collider);
+			foreach (GameObject otherBullet in bullets) {
+				if(thisBullet.collider != otherBullet.collider){
+					Physics.IgnoreCollision(otherBullet.collider, thisBullet.collider);
 				}
 			}			
 		}
