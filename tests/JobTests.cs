@@ -6,7 +6,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// One test a job of ../shared/jobs.md (J1-J28), then the rules those jobs rest on. The game's
+// One test a job of the game, then the rules those jobs rest on. The game's
 // scripts run on the engine stand-in, in the scenes that example/ builds.
 public class JobTests
 {
@@ -61,7 +61,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J1_BootKeepsGameStateSetsUpAdsOnceAndLoadsMainMenuAfterOneSecond()
+	public void BootKeepsGameStateSetsUpAdsOnceAndLoadsMainMenuAfterOneSecond()
 	{
 		AdManager.areAdsInit = AdManager.TAPJOY_INIT = false;
 		GameHost.Boot();
@@ -79,7 +79,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J2_TapjoyConnectIsAskedOncePerProcessAndItsFailureLogged()
+	public void TapjoyConnectIsAskedOncePerProcessAndItsFailureLogged()
 	{
 		AdManager.TAPJOY_INIT = false;
 		AdManager.initTapJoy();
@@ -97,7 +97,7 @@ public class JobTests
 	[InlineData(Constant.Scenes.Store, "MainMenu", null)]
 	[InlineData(Constant.Scenes.LevelFail, null, null)]
 	[InlineData(Constant.Scenes.LevelComplete, null, null)]
-	public void J3_BackKeyTakesOneStepForTheScene(Constant.Scenes scene, string loads, string logs)
+	public void BackKeyTakesOneStepForTheScene(Constant.Scenes scene, string loads, string logs)
 	{
 		Build<GameState>("GameState");
 		Constant.comingFromGameplay = true;
@@ -109,7 +109,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J4_ResumeContentShowsOnOddResumesAfterTheFirstCall()
+	public void ResumeContentShowsOnOddResumesAfterTheFirstCall()
 	{
 		Build<GameState>("GameState");
 		Engine.Pause(false);
@@ -123,14 +123,14 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J5_ExitAppQuits()
+	public void ExitAppQuits()
 	{
 		Build<GameState>("GameState").exitApp();
 		Assert.Equal(1, Logged("Application.Quit"));
 	}
 
 	[Fact]
-	public void J6_SceneSwitcherLoadsTheEpisodeLevel()
+	public void SceneSwitcherLoadsTheEpisodeLevel()
 	{
 		Constant.CURRENT_EPISODE = 2;
 		Constant.CURRENT_LEVEL = 4;
@@ -140,7 +140,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J7_TurretTurnsToTheFingerButNotOnButtonsOrWhilePaused()
+	public void TurretTurnsToTheFingerButNotOnButtonsOrWhilePaused()
 	{
 		Transform turret = Level().transform;
 		Engine.Pointer(new Vector3(100, 400, 0), true);
@@ -159,7 +159,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J8_ReleaseFiresAPooledShellAlongTheBarrel()
+	public void ReleaseFiresAPooledShellAlongTheBarrel()
 	{
 		Level();
 		GameHost.Touch(100, 400);
@@ -206,7 +206,7 @@ public class JobTests
 	[InlineData("GlassWall", typeof(MirrorScript))]
 	[InlineData("GlassWall", typeof(WoodenBoxScript))]
 	[InlineData("Barrel", typeof(BarrelScript))]
-	public void J9_ShellsGoBackToThePoolOnConcreteGlassAndBarrels(string tag, Type piece)
+	public void ShellsGoBackToThePoolOnConcreteGlassAndBarrels(string tag, Type piece)
 	{
 		Level();
 		Engine.Build(() =>
@@ -268,7 +268,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J10_AClusterShellSplitsOnceIntoTwoMortarsAtPlusAndMinus45Degrees()
+	public void AClusterShellSplitsOnceIntoTwoMortarsAtPlusAndMinus45Degrees()
 	{
 		Constant.CurrentBulletType = Constant.BulletType.CLUSTER;
 		Level();
@@ -283,7 +283,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J11_ATankIsDestroyedAtItsMaxHits()
+	public void ATankIsDestroyedAtItsMaxHits()
 	{
 		Level();
 		GameObject tank = Tank(1);
@@ -319,7 +319,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J12_ShellsGoneWithTanksLeftFailTheLevel()
+	public void ShellsGoneWithTanksLeftFailTheLevel()
 	{
 		Level();
 		for (int i = 0; i < 3; i++) GameHost.Touch(780, 240);
@@ -345,7 +345,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J13_AHunterMissileIsUsedUpAndHomesOnATankAfterItsDelay()
+	public void AHunterMissileIsUsedUpAndHomesOnATankAfterItsDelay()
 	{
 		PreferenceManager.saveHunterWeaponCount(2);
 		PlayerControlScript player = Level();
@@ -379,7 +379,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J14_AnAirStrikeSendsARealMissileAtEachTankAndDummiesBlastNearTheirs()
+	public void AnAirStrikeSendsARealMissileAtEachTankAndDummiesBlastNearTheirs()
 	{
 		Level();
 		AirstrikeScript strike = null;
@@ -418,7 +418,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J15_ABarrelBlastsOnceWhenAWoodenPieceHitsIt()
+	public void ABarrelBlastsOnceWhenAWoodenPieceHitsIt()
 	{
 		BarrelScript barrel = Build<BarrelScript>("Barrel", "Barrel", 100, 0, 20, 20);
 		Engine.Build(() =>
@@ -440,7 +440,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J16_DoorsTweenOpenAndShutAndIgnoreCallsMidTween()
+	public void DoorsTweenOpenAndShutAndIgnoreCallsMidTween()
 	{
 		Constant.CURRENT_EPISODE = 2;
 		DoorButtonScript button = Build<DoorButtonScript>("Button", Constant.Tags.Button, 300, 240, 20, 100);
@@ -467,7 +467,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J17_BuyHomingYesSavesTheGameAndOpensTheStoreNoHidesTheDialog()
+	public void BuyHomingYesSavesTheGameAndOpensTheStoreNoHidesTheDialog()
 	{
 		Level();
 		GameHost.Touch(780, 240);
@@ -483,7 +483,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J18_RateUsRewardsOnlyYesAndMaybeLeavesItUnrated()
+	public void RateUsRewardsOnlyYesAndMaybeLeavesItUnrated()
 	{
 		Build<RateUs>("RateUs").gameObject.SendMessage("onMayBePressed");
 		Assert.False(PreferenceManager.getRatedUs());
@@ -498,7 +498,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J19_BackPausesThroughTheHudAndResumesThroughThePanel()
+	public void BackPausesThroughTheHudAndResumesThroughThePanel()
 	{
 		Level();
 		Build<GameState>("GameState");
@@ -513,7 +513,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J20_TheCoinPanelsBackClosesItAndReturnsToTheStore()
+	public void TheCoinPanelsBackClosesItAndReturnsToTheStore()
 	{
 		Build<GameState>("GameState");
 		InAppScreenHandler panel = Build<InAppScreenHandler>("InAppPanel");
@@ -529,7 +529,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J21_SavedProgressKeepsItsDefaultsAndClamps()
+	public void SavedProgressKeepsItsDefaultsAndClamps()
 	{
 		Assert.Equal(50, PreferenceManager.GetCash());
 		PreferenceManager.addCash(-80);
@@ -567,7 +567,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J22_OnlyTheFirstMusicObjectIsKeptAndPlays()
+	public void OnlyTheFirstMusicObjectIsKeptAndPlays()
 	{
 		Build<BGAudio>("Music1");
 		Build<BGAudio>("Music2");
@@ -580,7 +580,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J23_TheFpsLabelCountsTheFramesOfTheLastSecond()
+	public void TheFpsLabelCountsTheFramesOfTheLastSecond()
 	{
 		Build<FPSScript>("FPS");
 		for (int frame = 0; frame < 6; frame++) Engine.Frame(0.25f);
@@ -588,7 +588,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J24_ATimedObjectIsDestroyedAfterItsLifetime()
+	public void ATimedObjectIsDestroyedAfterItsLifetime()
 	{
 		GameObject timed = null;
 		Engine.Build(() => GameHost.Add<Destroy>(timed = new GameObject("Timed"), ("lifetime", 0.5f)));
@@ -599,7 +599,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J25_TheAgentHeadsForItsMovingTargetOnceStarted()
+	public void TheAgentHeadsForItsMovingTargetOnceStarted()
 	{
 		NavMeshAi ai = Build<NavMeshAi>("Follower");
 		ai.nav = ai.gameObject.AddComponent<NavMeshAgent>();
@@ -617,7 +617,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J26_ThePoolReusesRecycledInstances()
+	public void ThePoolReusesRecycledInstances()
 	{
 		AudioSource prefab = new GameObject("Prefab").AddComponent<AudioSource>();
 		prefab.gameObject.SetActive(false);
@@ -635,7 +635,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J27_HudSettersSetTheCountsAndStartTheHunterPulseOnce()
+	public void HudSettersSetTheCountsAndStartTheHunterPulseOnce()
 	{
 		PlayerControlScript player = Level();
 		player.setBulletsAndScore(5, 900);
@@ -653,7 +653,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J28_AShellIsOutOfBoundsOnlyBeyond1000()
+	public void AShellIsOutOfBoundsOnlyBeyond1000()
 	{
 		Bullet shell = Build<Bullet>("Shell", "Bullet", 1000, -1000);
 		Assert.False(shell.isOutOfBound());
