@@ -110,7 +110,7 @@ public class Bullet : MonoBehaviour
 		Bullet b1 = PlayerScript.fireForCluser(position, localAngle + 45, null, gameObject);
 
 		// Clock - leftside
-		Bullet b2 = PlayerScript.fireForCluser(position, localAngle - 45, b1, gameObject);
+		PlayerScript.fireForCluser(position, localAngle - 45, b1, gameObject);
 		BulletType = Constant.BulletType.MORTAR;
 	}
 
